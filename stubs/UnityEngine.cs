@@ -142,10 +142,9 @@ namespace UnityEngine
 	{
 		public string name;
 
-		public static void Destroy(Object objeto)
+		public static void Destroy(Object componente)
 		{
-			if (objeto is Component c) c.gameObject.componentes.Remove(c);
-			else Host.objetos.Remove((GameObject)objeto);
+			((Component)componente).gameObject.componentes.Remove((Component)componente);
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Component

@@ -197,6 +197,7 @@ public class Pruebas
 
 		Host.Run(3f);
 		Assert.True(main.velocidad > 5f);
+		Assert.NotEqual(0f, jugador.transform.rotation.eulerAngles.z);
 		int puntos = GlobalVars.Puntos;
 		Assert.True(puntos > 10);
 		Host.Send("Player", "OnTriggerEnter2D");
