@@ -42,8 +42,9 @@ public static class Programa
 			jugador.death = new AudioClip("death");
 			jugador.gameObject.AddComponent<Rigidbody2D>();
 			jugador.gameObject.AddComponent<Renderer>();
-			Nuevo<BGScript>("Background").velPorcentaje = 0.2f;
-			GameObject.Find("Background").AddComponent<Renderer>();
+			var fondo = Nuevo<BGScript>("Background");
+			fondo.velPorcentaje = 0.2f;
+			fondo.gameObject.AddComponent<Renderer>();
 			Desvanecer(Nuevo<UISprite>("ICONOTAP"));
 			Desvanecer(Nuevo<UILabel>("TEXTOTAP"));
 			var fondoTap = Nuevo<UISprite>("back");
