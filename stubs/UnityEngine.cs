@@ -103,7 +103,7 @@ namespace UnityEngine
 
 		internal static void Añadido(Component c)
 		{
-			if (!construyendo && c is MonoBehaviour) Mensaje(c, "Awake");
+			if (!construyendo && c is MonoBehaviour mb) Mensaje(mb, "Awake");
 		}
 
 		internal static void Seguir(MonoBehaviour dueño, IEnumerator rutina)
@@ -112,11 +112,11 @@ namespace UnityEngine
 				rutinas.Add((dueño, rutina, Time.time + (rutina.Current is WaitForSeconds w ? w.segundos : 0f)));
 		}
 
-		// Calls a method by name, public or private, on the component or its base classes. A value left
+		// Calls a method by name, public or private, on the script or its base classes. A value left
 		// out is passed as the parameter's default; a string is read as the parameter's type.
-		internal static bool Mensaje(Component c, string metodo, object valor = null)
+		internal static bool Mensaje(MonoBehaviour c, string metodo, object valor = null)
 		{
-			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				var m = t.GetMethod(metodo, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 				if (m == null) continue;
