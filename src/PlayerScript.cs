@@ -96,13 +96,13 @@ public class PlayerScript : MonoBehaviour
 			// position so hits never push sideways.
 			miTransform.position = new Vector3(posPlayer, miTransform.position.y, miTransform.position.z);
 			
-			velRotacion = velRotacion * multRotacion * Time.deltaTime;
+			float giro = velRotacion * multRotacion * Time.deltaTime;
 			
 			if(!invertido)
 			{
-				rot += velRotacion;
+				rot += giro;
 			}else{
-				rot -= velRotacion;
+				rot -= giro;
 			}
 			
 			if (!invertido)

@@ -103,6 +103,8 @@ public static class SaveData
     
         // Leer el archivo
         byte[] SaveData = File.ReadAllBytes(SaveFileName);
+        // Un archivo mas corto se completa con ceros: la suma de verificacion no coincide y se sobreescribe
+        Array.Resize(ref SaveData, SaveFileSize);
         
         // Descifrado basico de los datos, algoritmo de intercambio de bits + XOR
         for (int i = 0; i < SaveFileSize; i++)

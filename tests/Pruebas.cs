@@ -75,6 +75,9 @@ public class Pruebas
 		GlobalVars.Record = 3;
 		Assert.False(SaveData.Load());
 		Assert.Equal(3, GlobalVars.Record);
+		// So is a file cut short
+		File.WriteAllBytes("Data.sav", archivo[..100]);
+		Assert.False(SaveData.Load());
 		Assert.True(SaveData.Load());
 
 		Assert.True(SaveData.Delete());
@@ -198,6 +201,13 @@ public class Pruebas
 		Host.Run(3f);
 		Assert.True(main.velocidad > 5f);
 		Assert.NotEqual(0f, jugador.transform.rotation.eulerAngles.z);
+		// The speed that cambiarVel sets holds frame after frame
+		main.enabled = false;
+		jugador.cambiarVel(-90f);
+		float giro = jugador.transform.rotation.eulerAngles.z;
+		Host.Run(0.5f);
+		Assert.Equal(45f, jugador.transform.rotation.eulerAngles.z - giro, 1);
+		main.enabled = true;
 		int puntos = GlobalVars.Puntos;
 		Assert.True(puntos > 10);
 		Host.Send("Player", "OnTriggerEnter2D");
