@@ -26,7 +26,7 @@ public class MenuScript : MonoBehaviour
 
 	private void Awake()
 	{
-		escenaActual = Application.loadedLevelName.ToString();
+		escenaActual = Application.loadedLevelName;
 		
 		if(escenaActual == "Menu")
 		{
