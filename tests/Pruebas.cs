@@ -204,9 +204,9 @@ public class Pruebas
 		// The speed that cambiarVel sets holds frame after frame
 		main.enabled = false;
 		jugador.cambiarVel(-90f);
-		float giro = jugador.transform.rotation.eulerAngles.z;
+		float antes = jugador.transform.rotation.eulerAngles.z;
 		Host.Run(0.5f);
-		Assert.Equal(45f, jugador.transform.rotation.eulerAngles.z - giro, 1);
+		Assert.Equal(45f, jugador.transform.rotation.eulerAngles.z - antes, 1);
 		main.enabled = true;
 		int puntos = GlobalVars.Puntos;
 		Assert.True(puntos > 10);
